@@ -1,0 +1,19 @@
+namespace AssemblyCSharp
+{  
+	/// <summary>
+	/// Holds the current state, the states reachable from it, and the one to go back to.
+	/// </summary>
+	public struct NavigationStep
+    {
+        public GAME_STATE curState;
+        public GAME_STATE[] nextState;
+        public GAME_STATE pervState;
+
+        public NavigationStep (GAME_STATE cur, GAME_STATE[] next, GAME_STATE perv)
+        {
+            curState = cur;
+            nextState = next;
+            pervState = perv;
+        }
+    }
+}
