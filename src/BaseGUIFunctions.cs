@@ -450,7 +450,7 @@ public class BaseGUIFunctions : MonoBehaviour
         return isPush;
     }
 
-    public bool ShowGUIButtonLabel (string name, GUIStyle style, int Left, int Top, string labelText, int offsetX, int offsetY, int width, int height, GUISkin textFont, Color32 textColor, TextAnchor alignment)
+    public bool ShowGUIButtonLabel (string name, GUIStyle style, int Left, int Top, string labelText, int offsetX, int offsetY, int width, int height, GUISkin textFont, Color32 textColor, TextAnchor alignment = TextAnchor.MiddleCenter)
     {
         bool isPush = false;
 

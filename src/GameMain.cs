@@ -75,7 +75,7 @@ public class GameMain : MonoBehaviour {
 			CarSmoothFollow csf   = (CarSmoothFollow) FindObjectOfType(typeof(CarSmoothFollow));			
 			csf.target 		      = CameraTargerTractorList[gM.mGameData.PlayerBoughtTractorNum];
 			
-			if(gM.mCurrentPlayCameraMode == CAMERA_MODE.TOP_BACK)
+			if(gM.mCurrentPlayCameraMode == CAMERA_MODE.LEFT)
 			{
 				ca.enabled            = true;				
 				csf.enabled           = false;
@@ -103,12 +103,21 @@ public class GameMain : MonoBehaviour {
 		int trailerType = gM.mGameData.CurrentLevelData.TrailerData[cargoNr];
 		if(trailerType > 1)
 			trailerType = 0;		
+		activeTrailer = UtanfutoList[trailerType];
+		activeTrailer.SetActive(true);
+		activeCargoContainer = (trailerType == 0 ? CargoListUT01 : CargoListUT02)[cargoNr];
+		activeCargoContainer.SetActive(true);
 	}
 	
+	/// <summary>
+	/// How far piece cargoNr of the active cargo has got from its trailer; 0 when there is no such
+	/// piece.
+	/// </summary>
 	public float GetCargoDistance (int cargoNr)
     {
         float points = 0;
-        
+        if(activeCargoContainer != null && cargoNr < activeCargoContainer.transform.childCount)
+        	points = Vector3.Distance(activeCargoContainer.transform.GetChild(cargoNr).position, activeTrailer.transform.position);
         return points;
     }
 	

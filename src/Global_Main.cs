@@ -935,7 +935,7 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 		}
 	}
 	
-	public void HandleCommand( int commandID, object[] args )
+	public void HandleCommand( int commandID, object[] args = null )
 	{
 		Dictionary<string, string> eventParams = null;
 		switch(commandID)

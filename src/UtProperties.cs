@@ -1,4 +1,3 @@
-using System.Runtime.Remoting.Lifetime;
 using System.Timers;
 
 using UnityEngine;
