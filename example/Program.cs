@@ -148,8 +148,10 @@ public class Game
         {
             string sprite;
             string what = d.text;
+            // A sprite is drawn with its sheet shifted by its place, scaled by the aspect, or by the zoom too.
             if (string.IsNullOrEmpty(what))
-                what = sprites.TryGetValue(Math.Round(-d.rect.x / aspect) + "," + Math.Round(-d.rect.y / aspect), out sprite) ? sprite : "(blank)";
+                what = sprites.TryGetValue(Math.Round(-d.rect.x / aspect) + "," + Math.Round(-d.rect.y / aspect), out sprite)
+                    || sprites.TryGetValue(Math.Round(-d.rect.x * 1024 / d.rect.width) + "," + Math.Round(-d.rect.y * 1024 / d.rect.width), out sprite) ? sprite : "(blank)";
             else if (d.kind != "texture")
                 what = "\"" + what + "\"";
             output.WriteLine("  {0} {1} {2}", d.kind, what, d.area);

@@ -54,9 +54,9 @@ public sealed class Play : IDisposable
     }
 
     /// <summary>Through the start and finish gates after the given frames.</summary>
-    public Play Finish(int frames = 60)
+    public Play Finish(int frames = 60, string body = "tractor_1_body")
     {
-        return Run("trigger checkpoint_start_Prefab tractor_1_body", "frames " + frames, "trigger checkpoint_finish_Prefab tractor_1_body", "frames 1");
+        return Run("trigger checkpoint_start_Prefab " + body, "frames " + frames, "trigger checkpoint_finish_Prefab " + body, "frames 1");
     }
 
     public GlobalMain gM { get { return GameObject.Find("GlobalMain").GetComponent<GlobalMain>(); } }
