@@ -50,7 +50,7 @@ public sealed class Play : IDisposable
         Run("click 510 580", "frames 2");
         if (State == GAME_STATE.INGAME_TUTORIAL)
             Run("click 500 300");
-        return this;
+        return Run("frames 1");
     }
 
     /// <summary>Through the start and finish gates after the given frames.</summary>
