@@ -198,7 +198,7 @@ public class AnimatedAnimalBehaviour : MonoBehaviour
         if (!IsMovementBlocked)
         {
             // Negated forward makes the animal back away from the activator it faces.
-            transform.Translate(-1 * transform.forward * MovingSpeed * Time.deltaTime);
+            transform.Translate(-1 * transform.forward * MovingSpeed * Time.deltaTime, Space.World);
         }
     }
 

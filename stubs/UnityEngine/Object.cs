@@ -257,10 +257,10 @@ namespace UnityEngine
             rotation = relativeTo == Space.World ? q * rotation : rotation * q;
         }
 
-        /// <summary>Moves along the translation given in the object's own axes.</summary>
-        public void Translate(Vector3 translation)
+        /// <summary>Moves along the translation, given in the object's own axes unless in world space.</summary>
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            position += rotation * translation;
+            position += relativeTo == Space.World ? translation : rotation * translation;
         }
 
         public void LookAt(Vector3 worldPosition)
