@@ -7,9 +7,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
-        public bool isKinematic, detectCollisions = true, useGravity = true, isSleeping;
+        public bool isKinematic, detectCollisions = true, useGravity = true;
         public RigidbodyConstraints constraints;
-        public void WakeUp() { isSleeping = false; }
+        public void WakeUp() { }
     }
 
     public class Collider : Component
@@ -43,17 +43,15 @@ namespace UnityEngine
         public float volume = 1, pitch = 1;
         public AudioClip clip;
         public bool isPlaying;
-        public int oneShots;
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip sound) { oneShots++; }
+        public void PlayOneShot(AudioClip sound) { }
     }
 
     public class Animation : Behaviour
     {
         public string playing;
-        public bool isPlaying { get { return playing != null; } }
         public bool Play(string animationName) { playing = animationName; return true; }
         public void Rewind() { }
         public void Stop() { playing = null; }
