@@ -26,19 +26,17 @@ public class MenuTests
     [Fact]
     public void StartReadsTheSaveThatTheLastRunWrote()
     {
-        string folder;
         using (Play first = new Play())
         {
             first.gM.PlayerCoins = 700;
             first.gM.mGameData.MapsLevelData[3].IsLocked = false;
             first.Run("quit");
-            folder = first.SaveFolder;
-        }
-        using (Play second = new Play(folder))
-        {
-            Assert.Equal(700, second.gM.PlayerCoins);
-            Assert.False(second.gM.mGameData.MapsLevelData[3].IsLocked);
-            Assert.True(second.gM.mGameData.MapsLevelData[4].IsLocked);
+            using (Play second = new Play(first.SaveFolder))
+            {
+                Assert.Equal(700, second.gM.PlayerCoins);
+                Assert.False(second.gM.mGameData.MapsLevelData[3].IsLocked);
+                Assert.True(second.gM.mGameData.MapsLevelData[4].IsLocked);
+            }
         }
     }
 

@@ -17,6 +17,7 @@ public sealed class Play : IDisposable
 {
     public readonly List<string> Log = new List<string>();
     public readonly string SaveFolder;
+    readonly bool ownsFolder;
     readonly Game game;
 
     public Play(string saveFolder = null, Action beforeStart = null)
@@ -26,6 +27,7 @@ public sealed class Play : IDisposable
             typeof(GameNavigation).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, GAME_STATE.NONE);
         GoogleIAB.testAnswer = null;
         GoogleIAB.testInventory.Clear();
+        ownsFolder = saveFolder == null;
         SaveFolder = saveFolder ?? Directory.CreateTempSubdirectory("tractor").FullName;
         EngineHost.log = Log.Add;
         if (beforeStart != null)
@@ -70,6 +72,8 @@ public sealed class Play : IDisposable
     {
         List<string> errors = EngineHost.errors.ToList();
         EngineHost.Reset();
+        if (ownsFolder)
+            Directory.Delete(SaveFolder, true);
         Assert.Empty(errors);
     }
 }
