@@ -19,7 +19,7 @@ public class Game
     {
         this.output = output;
         EngineHost.Reset();
-        EngineHost.persistentDataPath = saveFolder;
+        EngineHost.persistentDataPath = Directory.CreateDirectory(saveFolder).FullName;
         Scenes.Register();
         EngineHost.LoadScene("master");
     }
