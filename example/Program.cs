@@ -89,13 +89,15 @@ public class Game
                 EngineHost.acceleration.Add(new Vector3(f(1), f(2), f(3)));
                 break;
             case "trigger":
-                // As physics would: only between active objects whose colliders are enabled.
-                if (Touching(Find(w[1]), Find(w[2])) && Find(w[1]).collider.enabled && Find(w[2]).collider.enabled)
-                    Find(w[1]).SendMessage("OnTriggerEnter", Find(w[2]).collider);
-                break;
             case "collide":
-                if (Touching(Find(w[1]), Find(w[2])))
-                    Find(w[1]).SendMessage("OnCollisionEnter", new Collision { gameObject = Find(w[2]) });
+                // As physics would: only between active objects, and a trigger only between enabled colliders.
+                GameObject target = Find(w[1]), other = Find(w[2]);
+                if (!target.activeInHierarchy || !other.activeInHierarchy)
+                    break;
+                if (w[0] == "collide")
+                    target.SendMessage("OnCollisionEnter", new Collision { gameObject = other });
+                else if (target.collider.enabled && other.collider.enabled)
+                    target.SendMessage("OnTriggerEnter", other.collider);
                 break;
             case "send":
                 Find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
@@ -121,8 +123,6 @@ public class Game
         }
         return true;
     }
-
-    static bool Touching(GameObject a, GameObject b) { return a.activeInHierarchy && b.activeInHierarchy; }
 
     /// <summary>Any live object by name, active or not.</summary>
     static GameObject Find(string name)

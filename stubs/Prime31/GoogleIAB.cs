@@ -24,7 +24,8 @@ public static class GoogleIABManager
 {
     public static event Action<bool> billingSupportedEvent;
     public static event Action<List<GooglePurchase>> queryInventorySucceededEvent;
-    public static event Action<string> queryInventoryFailedEvent;
+    // The stand-in's store always answers the inventory query, so this never fires.
+    public static event Action<string> queryInventoryFailedEvent { add { } remove { } }
     public static event Action<GooglePurchase> purchaseSucceededEvent;
     public static event Action<GooglePurchase> purchaseRefundedEvent;
     public static event Action<string> purchaseCancelledEvent;
@@ -32,7 +33,6 @@ public static class GoogleIABManager
 
     internal static void BillingSupported(bool supported) { if (billingSupportedEvent != null) billingSupportedEvent(supported); }
     internal static void Inventory(List<GooglePurchase> owned) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(owned); }
-    internal static void InventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
 
     internal static void Answer(GooglePurchaseState? answer, string sku)
     {
