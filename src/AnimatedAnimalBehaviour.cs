@@ -257,7 +257,7 @@ public class AnimatedAnimalBehaviour : MonoBehaviour
         }
         else
         {
-            IsMovementBlocked = ((DoesntBlockMovementTagList != null) && !(-1 == DoesntBlockMovementTagList.IndexOf(other.gameObject.tag)));
+            IsMovementBlocked = ((DoesntBlockMovementTagList != null) && (-1 == DoesntBlockMovementTagList.IndexOf(other.gameObject.tag)));
             // Only the FreeLockUpTagName tag releases the lock-up, and nothing here locks it
             // again.
             if (IsAnimalInLockUp && !String.IsNullOrEmpty(FreeLockUpTagName) && other.gameObject.tag == FreeLockUpTagName)

@@ -179,6 +179,7 @@ public class CarControll : MonoBehaviour
 	        }
 	        else
 			{
+	            gMain.bGasPressed = bGasPressed;
 	            if (bGasPressed)
 				{
 	                speedButtons+=0.1f;

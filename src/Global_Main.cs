@@ -1019,7 +1019,7 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 			
 			if(mMenuPressed && !GameNavigation.IsInGameMode()) 
 			{
-				if (GameNavigation.CurrentState == GAME_STATE.NONE) 
+				if (GameNavigation.PervState == GAME_STATE.NONE) 
 				{
 					Application.Quit();
 				}

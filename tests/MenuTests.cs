@@ -184,7 +184,6 @@ public class MenuTests
         {
             play.Run("click 400 490", "key escape");
             Assert.Equal(GAME_STATE.MAINMENU, play.State);
-            play.Run("key escape");
             Assert.False(play.Logged("Application.Quit"));
             play.Run("key escape");
             Assert.True(play.Logged("Application.Quit"));

@@ -15,9 +15,9 @@ public class RaceTests
             Assert.True(play.Obj("tractor_1").activeInHierarchy);
             Assert.False(play.Obj("tractor_2").activeInHierarchy);
             Assert.True(play.Get<AudioSource>("tractor_1_camera_target").enabled);
-            Assert.Equal(play.Obj("tractor_1_camera_target").transform, play.Get<CarSmoothFollow>("Main Camera").target);
-            Assert.True(play.Get<CarSmoothFollow>("Main Camera").enabled);
-            Assert.False(play.Get<CameraAttacher>("Main Camera").enabled);
+            Assert.Equal(play.Obj("tractor_1_camera_target").transform, play.Get<CarSmoothFollow>("MainCamera").target);
+            Assert.True(play.Get<CarSmoothFollow>("MainCamera").enabled);
+            Assert.False(play.Get<CameraAttacher>("MainCamera").enabled);
             Assert.False(play.Obj("plants_grass_null").activeInHierarchy);
             Assert.False(play.Get<Projector>("blob_shadow").enabled);
             Assert.True(play.Obj("checkpoint_start_Prefab").activeInHierarchy);
@@ -77,8 +77,8 @@ public class RaceTests
             Assert.Equal(12.5f, car.FrontLeftWheel.steerAngle, 3);
             play.Run("click 90 160");
             Assert.Equal(CAMERA_MODE.LEFT, play.gM.mCurrentPlayCameraMode);
-            Assert.True(play.Get<CameraAttacher>("Main Camera").enabled);
-            Assert.False(play.Get<CarSmoothFollow>("Main Camera").enabled);
+            Assert.True(play.Get<CameraAttacher>("MainCamera").enabled);
+            Assert.False(play.Get<CarSmoothFollow>("MainCamera").enabled);
         }
     }
 
@@ -89,7 +89,7 @@ public class RaceTests
         {
             play.ToRace().Run("click 90 160", "frames 2", "trigger checkpoint_start_Prefab tractor_1_body");
             Assert.True(play.gM.InGameTimerEnabled);
-            Assert.True(play.Get<CameraAttacher>("Main Camera").gongSound.isPlaying);
+            Assert.True(play.Get<CameraAttacher>("MainCamera").gongSound.isPlaying);
             Assert.True(play.Logged("Flurry event FLURRY_FIRSTCHECKPOINT_LEVEL_1"));
             play.Run("frames 60");
             Assert.Equal(100, play.gM.CurrentLapTime);
@@ -101,7 +101,7 @@ public class RaceTests
             Assert.Equal(play.gM.CurrentFullLapTime, play.gM.mGameData.MapsLevelData[0].BestLevelTime);
             Assert.False(play.gM.mGameData.MapsLevelData[1].IsLocked);
             Assert.True(play.gM.IsNextLevelAvailable);
-            Assert.True(play.Get<CameraAttacher>("Main Camera").raceEndSound.isPlaying);
+            Assert.True(play.Get<CameraAttacher>("MainCamera").raceEndSound.isPlaying);
             Assert.False(play.Get<Collider>("cheat_gate").enabled);
         }
     }
@@ -130,7 +130,7 @@ public class RaceTests
             Assert.Equal(150, play.gM.PlayerCollectedCoinInGame);
             Assert.False(play.Get<MeshRenderer>("coin5").enabled);
             Assert.Equal(10, play.Get<ParticleSystem>("coin5_sparks").emitted);
-            Assert.True(play.Get<CameraAttacher>("Main Camera").coinTakenSound.isPlaying);
+            Assert.True(play.Get<CameraAttacher>("MainCamera").coinTakenSound.isPlaying);
             play.Run("frames 1");
             Assert.Contains("150 .", play.Texts);
         }
@@ -250,6 +250,8 @@ public class RaceTests
             Assert.Equal(100 - 1.2f, car.CurrentFuel, 1);
             play.Run("axis Vertical 1", "frames 60", "axis Vertical 0");
             Assert.Equal(100 - 1.2f - 3.9f, car.CurrentFuel, 1);
+            play.Run("touch 900 470 59");
+            Assert.Equal(100 - 1.2f - 3.9f - 3.9f, car.CurrentFuel, 1);
             car.CurrentFuel = 0.01f;
             play.Run("frames 1");
             Assert.Equal(GAME_STATE.PAUSE, play.State);

@@ -38,6 +38,12 @@ public class WorldTests
             play.Run("frames 30");
             Assert.Equal("walk", play.Get<Animation>("cow_model").playing);
             Assert.True(Vector3.Distance(cow.position, tractor) > before + 2);
+            Vector3 blocked = play.Run("collide cow fence_whole").Obj("cow").transform.position;
+            play.Run("frames 10");
+            Assert.Equal(blocked, cow.position);
+            new GameObject("ground").tag = "Terrain";
+            play.Run("collide cow ground", "frames 10");
+            Assert.NotEqual(blocked, cow.position);
             play.Run("collide cow tractor_1_body", "frames 1");
             Assert.Null(play.Obj("cow"));
             Assert.True(play.Obj("cow_dead").activeInHierarchy);
@@ -69,7 +75,7 @@ public class WorldTests
         using (Play play = new Play())
         {
             play.ToRace().Run("frames 600");
-            Transform camera = play.Obj("Main Camera").transform;
+            Transform camera = play.Obj("MainCamera").transform;
             Vector3 target = play.Obj("tractor_1_camera_target").transform.position;
             Assert.Equal(target.z - 10, camera.position.z, 2);
             Assert.Equal(target.x, camera.position.x, 2);
@@ -78,7 +84,7 @@ public class WorldTests
             Assert.Equal(target.x + 10, camera.position.x, 2);
             Assert.Equal(target.z, camera.position.z, 2);
             Assert.Equal(target.y + 8, camera.position.y, 1);
-            CameraAttacher attacher = play.Get<CameraAttacher>("Main Camera");
+            CameraAttacher attacher = play.Get<CameraAttacher>("MainCamera");
             Assert.True(attacher.ambientSound.isPlaying);
             play.Run("click 95 95", "frames 1");
             Assert.False(attacher.ambientSound.isPlaying);
