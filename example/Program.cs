@@ -188,8 +188,18 @@ public static class Program
         Game game = new Game(args.Length > 0 ? args[0] : Directory.GetCurrentDirectory(), Console.Out);
         string line;
         while ((line = Console.ReadLine()) != null)
-            if (!game.Run(line))
-                return;
+        {
+            try
+            {
+                if (!game.Run(line))
+                    return;
+            }
+            catch (ArgumentException e)
+            {
+                // A name that no live object has: say so and read the next command.
+                Console.WriteLine(e.Message);
+            }
+        }
         game.Run("quit");
     }
 }

@@ -128,7 +128,7 @@ public static class Scenes
             }
         }
 
-        GameObject camera = Obj("Main Camera", null, 10, 8, 0);
+        GameObject camera = Obj("MainCamera", null, 10, 8, 0);
         CameraAttacher attacher = camera.AddComponent<CameraAttacher>();
         attacher.ambientSound = camera.AddComponent<AudioSource>();
         attacher.coinTakenSound = camera.AddComponent<AudioSource>();
