@@ -38,7 +38,8 @@ public class WorldTests
             play.Run("frames 30");
             Assert.Equal("walk", play.Get<Animation>("cow_model").playing);
             Assert.True(Vector3.Distance(cow.position, tractor) > before + 2);
-            Vector3 blocked = play.Run("collide cow fence_whole").Obj("cow").transform.position;
+            play.Run("collide cow fence_whole");
+            Vector3 blocked = cow.position;
             play.Run("frames 10");
             Assert.Equal(blocked, cow.position);
             new GameObject("ground").tag = "Terrain";
