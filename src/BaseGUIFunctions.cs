@@ -70,8 +70,10 @@ public class BaseGUIFunctions : MonoBehaviour
     public void CalculateScreenScaleAspect()
     {
         // The aspect is recomputed only when the screen size changes, and the fonts are reloaded
-        // only when the aspect actually changes, so calling this every frame costs little.
+        // only when the aspect or the height they are picked by changes, so calling this every
+        // frame costs little.
         float lastAspect = aspect;
+        int lastHeight = ScHeight;
 
         if (ScWidth != Screen.width || ScHeight != Screen.height)
         {
@@ -86,7 +88,7 @@ public class BaseGUIFunctions : MonoBehaviour
             if ((float)ScHeight / (float)initH < aspect)
                 aspect = (float)ScHeight / (float)initH;
         }
-        if (lastAspect != aspect)
+        if (lastAspect != aspect || lastHeight != ScHeight)
         {
             ConfigureFontSkins();
         }
@@ -703,9 +705,7 @@ public class BaseGUIFunctions : MonoBehaviour
         bool isPush = false;
         bool isPressed = false;
 
-        // itemRect is tested in unscaled layout coordinates, so this tint check only lines up with
-        // the drawn button when the aspect is 1.
-        if (Input.GetMouseButton (0) && itemRect.Contains (Event.current.mousePosition))
+        if (Input.GetMouseButton (0) && CalcGuiRect (itemRect).Contains (Event.current.mousePosition))
         {
             isPressed = true;
             mLastMousePos = Event.current.mousePosition;
@@ -837,9 +837,10 @@ public class BaseGUIFunctions : MonoBehaviour
                 if (IsSliderSet)
                 {
                     Vector2 endPos = Event.current.mousePosition;
-                    // Each frame adds only the mouse movement since the previous frame. The result
-                    // is clamped to 0 to 100, so dragging past either end stops at that end.
-                    float offsetX = (endPos.x - mLastMousePos.x);
+                    // Each frame adds only the mouse movement since the previous frame, scaled back
+                    // to layout units. The result is clamped to 0 to 100, so dragging past either end
+                    // stops at that end.
+                    float offsetX = (endPos.x - mLastMousePos.x) / aspect;
                     float chgLeft = offsetLeft + offsetX;
                     toSetSliderValue = chgLeft / (float)((sliderBgRect.width - sliderBtnRect.width) / 100.0);
                     if (toSetSliderValue < 0)

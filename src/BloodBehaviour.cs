@@ -33,7 +33,7 @@ public class BloodBehaviour : MonoBehaviour
                     hasMaterialColorProperty = false;
                 }
                 
-                if (renderer.material.color.a < 0.01f)
+                if (hasMaterialColorProperty && renderer.material.color.a < 0.01f)
                 {
                     DestroyObject(transform.gameObject);
                 }

@@ -82,7 +82,7 @@ public class CarControll : MonoBehaviour
 	}
 	void usePeadals()
 	{
-		if (gM.bUseTiltSteering == false)
+		if (gM == null || gM.bUseTiltSteering == false)
 		{
 	        if (Input.GetAxis("Horizontal")!=0)
 			{
@@ -307,7 +307,7 @@ public class CarControll : MonoBehaviour
     void Update ()
     {
 		// After the level ends the car brakes until EngineRPM is no longer positive, then is
-		// pinned in place by StopTractor every frame.
+		// pinned in place by StopTractor every frame, with no input or torque after it.
 		if (gMain != null && gMain.gM != null && gMain.gM.IsLevelCompletted)
 		{
 			if (EngineRPM > 0)
@@ -318,6 +318,7 @@ public class CarControll : MonoBehaviour
 			{
 			EngineRPM = 0;
 			StopTractor();
+			return;
 			}
 		}
 		// The centre of mass follows the MassCenter object, so moving that object at runtime

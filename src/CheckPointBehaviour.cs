@@ -18,12 +18,17 @@ public class CheckPointBehaviour : MonoBehaviour
 	}
 
     /// <summary>
-    /// Re-shows the gate whenever this checkpoint is enabled, because passing the finish hides it.
+    /// Re-arms this checkpoint and re-shows the gate whenever this checkpoint is enabled, because
+    /// passing them turns their colliders off and passing the finish hides the gate.
     /// </summary>
     void OnEnable()
     {
+        collider.enabled = true;
         if(mCheatGate != null)
+        {
+            mCheatGate.collider.enabled = true;
             mCheatGate.SetActive(true);
+        }
     }
 
     void OnTriggerEnter(Collider other)

@@ -88,11 +88,11 @@ public class GameData
 
     public void UnlockNextLevel()
     {
-        // Only normal-track progress unlocks. The entry at SelectedLevelNr itself is marked
-        // unlocked, and the last level is excluded.
+        // Only normal-track progress unlocks. The entry after SelectedLevelNr is marked unlocked,
+        // so the last level has none to unlock.
         if ((SelectedLevelNr < CurrentLevelDataList.Count-1) && !IsReverseTrackSelected)
         {
-            CurrentLevelDataList[SelectedLevelNr].IsLocked = false;
+            CurrentLevelDataList[SelectedLevelNr + 1].IsLocked = false;
             SaveGameData();
         }
     }

@@ -57,23 +57,25 @@ public class GameMain : MonoBehaviour {
 				go.SetActive(false);
 			} 
 			
-			// The index is used unchecked against CameraTargerTractorList below, so both arrays
-			// need an entry for every bought tractor number.
-			if(gM.mGameData.PlayerBoughtTractorNum <= TractorList.Length)
+			// A bought tractor number past the list falls back to the first tractor, and the same
+			// index picks its camera target below, so both arrays need an entry for every tractor.
+			int tractorNr = gM.mGameData.PlayerBoughtTractorNum;
+			if(tractorNr < TractorList.Length)
 			{
- 				curTractor = TractorList[gM.mGameData.PlayerBoughtTractorNum];
+ 				curTractor = TractorList[tractorNr];
  			}
  			else
  			{
+ 				tractorNr = 0;
  				curTractor = TractorList[0];
  			}
 
  			InitSelectedTractor(curTractor);
  			
 			CameraAttacher ca     = (CameraAttacher) FindObjectOfType(typeof(CameraAttacher));			
-			ca.target             = CameraTargerTractorList[gM.mGameData.PlayerBoughtTractorNum];
+			ca.target             = CameraTargerTractorList[tractorNr];
 			CarSmoothFollow csf   = (CarSmoothFollow) FindObjectOfType(typeof(CarSmoothFollow));			
-			csf.target 		      = CameraTargerTractorList[gM.mGameData.PlayerBoughtTractorNum];
+			csf.target 		      = CameraTargerTractorList[tractorNr];
 			
 			if(gM.mCurrentPlayCameraMode == CAMERA_MODE.LEFT)
 			{
@@ -88,9 +90,9 @@ public class GameMain : MonoBehaviour {
 			
 			// Only the chosen tractor's audio source is turned on; the others stay as the scene
 			// set them.
-			CameraTargerTractorList[gM.mGameData.PlayerBoughtTractorNum].audio.enabled = true;
+			CameraTargerTractorList[tractorNr].audio.enabled = true;
 
-			curTractorTransform = CameraTargerTractorList[gM.mGameData.PlayerBoughtTractorNum];
+			curTractorTransform = CameraTargerTractorList[tractorNr];
 	}
  
 	private void InitSelectedTractor(GameObject tractor)

@@ -423,11 +423,12 @@ public class LevelGui : BaseGUIFunctions
 				        FuelMutatoAlpha = newFuelAlpha;
 				    }
 				    
-				    // Use fuel
+				    // Use fuel, once a frame: OnGUI also runs for the layout and input events
 				    float fuelToUseForOneSec = 1.2f * Time.deltaTime;
 				     if(gMain.bGasPressed)
 				     	fuelToUseForOneSec = 3.9f * Time.deltaTime;
-				    carControll.CurrentFuel -= fuelToUseForOneSec;
+				    if(Event.current.type == EventType.Repaint)
+				        carControll.CurrentFuel -= fuelToUseForOneSec;
 				     // Fuel is clamped to zero and the tractor stopped before the empty message
 				     // pauses the game, so the gauge never shows below empty.
 				     if(carControll.CurrentFuel <= 0)

@@ -169,9 +169,9 @@ public class MainMenu : BaseGUIFunctions
 					}
 				}
 				
+				// The down flag stays set until the touch ends, so this swipe steps once and the
+				// next step needs a new touch.
 				bStartOffset = false;
-				// Clearing the down flag ends this swipe; the next step needs a new touch.
-				bOnMouseDown = false;
 			}
 
 			oldplayModeButtonOffsetx = playModeButtonOffsetx;

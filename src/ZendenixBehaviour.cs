@@ -27,7 +27,7 @@ public class ZendenixBehaviour : MonoBehaviour
 				this.AssistantObject.transform.position = this.myTransform.position;
 				this.AssistantObject.transform.localRotation = this.myTransform.localRotation;
 				this.AssistantObject.SetActive(true);
-				if(this.AssistantObject.rigidbody && this.StandardObject.rigidbody)
+				if(this.AssistantObject.rigidbody && this.StandardObject!=null && this.StandardObject.rigidbody)
 				{
 					this.AssistantObject.rigidbody.velocity = this.StandardObject.rigidbody.velocity;
 				}
@@ -39,7 +39,7 @@ public class ZendenixBehaviour : MonoBehaviour
 						if(child!=null && child.rigidbody!=null)
 						{
 							// Kinematic children are skipped, as physics does not drive them.
-							if(this.StandardObject.rigidbody && !child.rigidbody.isKinematic)
+							if(this.StandardObject!=null && this.StandardObject.rigidbody && !child.rigidbody.isKinematic)
 							{
 								child.rigidbody.velocity = this.StandardObject.rigidbody.velocity;
 							}

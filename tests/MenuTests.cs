@@ -79,6 +79,22 @@ public class MenuTests
             play.Run("click 190 690");
             Assert.Equal(GAME_STATE.MAINMENU, play.State);
         }
+        // On a screen twice the layout the knob follows the pointer in screen pixels.
+        Screen.width = 2048;
+        Screen.height = 1536;
+        try
+        {
+            using (Play play = new Play())
+            {
+                play.Run("click 800 980", "drag 1360 418 1150 418");
+                Assert.Equal(30, play.gM.MusicValue, 1);
+            }
+        }
+        finally
+        {
+            Screen.width = 1024;
+            Screen.height = 768;
+        }
     }
 
     [Fact]

@@ -28,6 +28,14 @@ public class RaceTests
             play.Run("click 500 300");
             Assert.Equal(GAME_STATE.INGAME, play.State);
         }
+        // A saved tractor number past the list starts the first tractor.
+        using (Play play = new Play())
+        {
+            play.gM.PlayerBoughtTractorNum = 3;
+            play.ToRace();
+            Assert.True(play.Obj("tractor_1").activeInHierarchy);
+            Assert.Equal(play.Obj("tractor_1_camera_target").transform, play.Get<CarSmoothFollow>("MainCamera").target);
+        }
     }
 
     [Fact]
@@ -80,6 +88,15 @@ public class RaceTests
             Assert.True(play.Get<CameraAttacher>("MainCamera").enabled);
             Assert.False(play.Get<CarSmoothFollow>("MainCamera").enabled);
         }
+        // A track started on its own, without GlobalMain, still drives.
+        EngineHost.LoadScene("Track1");
+        EngineHost.axes["Vertical"] = 1;
+        for (int i = 0; i < 3; i++)
+            EngineHost.Frame();
+        CarControll alone = EngineHost.Live().First(g => g.name == "tractor_1").GetComponent<CarControll>();
+        Assert.True(alone.BackLeftWheel.motorTorque > 0);
+        Assert.DoesNotContain(EngineHost.errors, e => e.StartsWith("CarControll"));
+        EngineHost.Reset();
     }
 
     [Fact]
@@ -103,6 +120,15 @@ public class RaceTests
             Assert.True(play.gM.IsNextLevelAvailable);
             Assert.True(play.Get<CameraAttacher>("MainCamera").raceEndSound.isPlaying);
             Assert.False(play.Get<Collider>("cheat_gate").enabled);
+            // Enabled again, each checkpoint and the gate are armed again.
+            foreach (string gate in new[] { "checkpoint_start_Prefab", "checkpoint_finish_Prefab" })
+            {
+                play.Obj(gate).SetActive(false);
+                play.Obj(gate).SetActive(true);
+                Assert.True(play.Get<Collider>(gate).enabled);
+            }
+            Assert.True(play.Obj("cheat_gate").activeInHierarchy);
+            Assert.True(play.Get<Collider>("cheat_gate").enabled);
         }
     }
 

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
@@ -14,7 +17,7 @@ public class RuleTests
             Assert.Equal(GAME_STATE.MAINMENU, play.State);
             Assert.True(GameNavigation.SetGameState(GAME_STATE.OPTIONS));
             Assert.True(GameNavigation.SetGameState(GAME_STATE.COINSHOP));
-            Assert.True(play.Logged("Flurry event COIN_SHOP_OPEN From=MAINMENU"));
+            Assert.True(play.Logged("Flurry event COIN_SHOP_OPEN From=OPTIONS"));
             Assert.Equal(GAME_STATE.OPTIONS, GameNavigation.LastState);
             Assert.True(GameNavigation.SetGameStateOnly(GAME_STATE.CREDITS));
             Assert.Equal(GAME_STATE.OPTIONS, GameNavigation.LastState);
@@ -61,6 +64,19 @@ public class RuleTests
             Assert.Equal(new Rect(0, 0, 0, 0), GUIDataManager.GetSrGuiItemRect("no_such_sprite"));
             Assert.Equal(256, GUIDataManager.GetSrGuiItemRect("track8").width);
         }
+        // A comment or an entry without a key is skipped and the rest still loads.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "raw", "Messages.xml");
+        string text = File.ReadAllText(file);
+        try
+        {
+            File.WriteAllText(file, text.Replace("<Messages>", "<Messages><!-- note --><message>no key</message>"));
+            ((Dictionary<string, string>)typeof(MessageManager).GetField("mMessageList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            Assert.Equal("coinpack_1", MessageManager.GetMessage("smartrace_coinpack_1"));
+        }
+        finally
+        {
+            File.WriteAllText(file, text);
+        }
     }
 
     [Fact]
@@ -85,6 +101,8 @@ public class RuleTests
             Assert.True(play.gM.mGameData.MapsLevelData[1].IsLocked);
             Assert.False(play.gM.IsNextLevelAvailable);
             Assert.Equal(12500, play.gM.mGameData.MapsLevelData[0].BestLevelTime);
+            play.gM.mGameData.UnlockNextLevel();
+            Assert.False(play.gM.mGameData.MapsLevelData[1].IsLocked);
         }
     }
 

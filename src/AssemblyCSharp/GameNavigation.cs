@@ -25,17 +25,17 @@ namespace AssemblyCSharp
             }
 
             // This setter skips the table check, so any value is accepted. The handler is passed
-            // the state being left, not value, and only when the last and current states differ.
+            // value, and only when it differs from the current state.
             set
             {
-                if (mLastGameSate != mCurrentGameState)
-                {
-                    OnGameStateChanged(mCurrentGameState, gMain);
-                }
-
-                // The order matters: the old current state must be saved before value overwrites
-                // it.
+                // The order matters: the old current state must be saved before the handler reads
+                // it as LastState and before value overwrites it.
                 mLastGameSate = mCurrentGameState;
+
+                if (mLastGameSate != value)
+                {
+                    OnGameStateChanged(value, gMain);
+                }
 
                 mCurrentGameState = value;
             }
@@ -287,14 +287,14 @@ namespace AssemblyCSharp
             {
                 if (state == nextState)
                 {
-                    // The handler runs before mLastGameSate is overwritten, so LastState inside it
-                    // still holds the value from before this call.
-                    if (mLastGameSate != mCurrentGameState)
+                    // The handler runs after mLastGameSate is set, so LastState inside it is the
+                    // state being left.
+                    mLastGameSate = mCurrentGameState;
+
+                    if (mLastGameSate != nextState)
                     {
                         OnGameStateChanged(nextState, gMain);
                     }
-
-                    mLastGameSate = mCurrentGameState;
 
                     mCurrentGameState = nextState;
 
@@ -306,12 +306,12 @@ namespace AssemblyCSharp
 
             if (NavigationDictionary[CurrentState].pervState == nextState)
             {
-                if (mLastGameSate != mCurrentGameState)
+                mLastGameSate = mCurrentGameState;
+
+                if (mLastGameSate != nextState)
                 {
                     OnGameStateChanged(nextState, gMain);
                 }
-
-                mLastGameSate = mCurrentGameState;
 
                 mCurrentGameState = nextState;
 

@@ -29,9 +29,9 @@ namespace AssemblyCSharp
 				var node = root.FirstChild;
                 while (node != null)
 				{
-					string key = node.Attributes["key"].InnerText;
-					string value = node.InnerText;
 					try{
+						string key = node.Attributes["key"].InnerText;
+						string value = node.InnerText;
                     	mMessageList.Add(key, value);
 					}catch(Exception e){
 						

@@ -7,6 +7,7 @@ namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, MiddleLeft, MiddleCenter, MiddleRight }
     public enum TextClipping { Clip, Overflow }
+    public enum EventType { Repaint }
 
     public class GUIStyleState
     {
@@ -47,6 +48,8 @@ namespace UnityEngine
     public class Event
     {
         public static Event current = new Event();
+        /// <summary>The host runs OnGUI once a frame, as the engine's repaint.</summary>
+        public EventType type { get { return EventType.Repaint; } }
         /// <summary>Relative to the current group.</summary>
         public Vector2 mousePosition { get { return EngineHost.mousePosition - GUI.origin; } }
     }
