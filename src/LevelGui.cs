@@ -344,7 +344,7 @@ public class LevelGui : BaseGUIFunctions
         
         // Unlimited Fuel Button
         if(!gM.bUnlimitedFuel && ShowTextButtonZZZMod(MessageManager.GetMessage("BUYFUELUNLIMITED_TEXT"), FontSkin_30, SDColors.COLOR_WHITE, SDColors.COLOR_BLACK, MenuSkin.customStyles[1], new Rect(264, 470, 500, 50)))
-	        gM.HandleCommand(8);
+	        gM.HandleCommand((int)InAppCommand.UnlimitedFuel);
 	        
         // Progress
         float deltaTime = Time.realtimeSinceStartup - RefuelStartTime;

@@ -291,7 +291,7 @@ public class MainMenu : BaseGUIFunctions
 				if (!gM.bShowNewOptionsMessage)
 				{	
 					FlurryAndroid.logEvent(FLURRY_EVENTS.FreeCoins.ToString());
-					gM.HandleCommand(7);
+					gM.HandleCommand((int)InAppCommand.CallTapJoyOffers);
 				}
 			}
 		}
@@ -534,7 +534,7 @@ public class MainMenu : BaseGUIFunctions
 			float yy = rect.height + ( intro.Length * -30 * aspect) + (i * 30 * aspect + mOff);
 			// The sine of the place in the view runs from 0 to 1 and back to 0, so lines fade in
 			// at one edge and out at the other; at mid height the alpha is 1.
-			float alpha = Mathf.Sin (yy / rect.height * 180 * (Mathf.PI/180));
+			float alpha = Mathf.Sin (yy / rect.height * 180 * Mathf.Deg2Rad);
 			
 			// Split into color flag|text
 			String[] parts = intro[i].Split('|');
@@ -903,9 +903,9 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			// The coin pack buttons pass indexes 0 to 5 to HandleCommand, in the order they appear
-			// on screen.
-			gM.HandleCommand(0);
+			// The coin pack buttons pass BuyCoins1 to BuyCoins6 to HandleCommand, in the order they
+			// appear on screen.
+			gM.HandleCommand((int)InAppCommand.BuyCoins1);
 		}
 		
 		ShowGUIText(434 + offset, starty + offset, 156, 30, MessageManager.GetMessage("COINSHOP_COINS2"), FontSkin_20,  SDColors.COLOR_BLACK);
@@ -926,7 +926,7 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			gM.HandleCommand(1);
+			gM.HandleCommand((int)InAppCommand.BuyCoins2);
 		}
 		
 		ShowGUIText(610 + offset, starty + offset, 156, 30, MessageManager.GetMessage("COINSHOP_COINS3"), FontSkin_20,  SDColors.COLOR_BLACK);
@@ -947,7 +947,7 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			gM.HandleCommand(2);
+			gM.HandleCommand((int)InAppCommand.BuyCoins3);
 		}
 		
 		starty = 465;
@@ -972,7 +972,7 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			gM.HandleCommand(3);
+			gM.HandleCommand((int)InAppCommand.BuyCoins4);
 		}
 		
 		// Text
@@ -995,7 +995,7 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			gM.HandleCommand(4);
+			gM.HandleCommand((int)InAppCommand.BuyCoins5);
 		}
 		
 		// Text
@@ -1018,7 +1018,7 @@ public class MainMenu : BaseGUIFunctions
 							  TextAnchor.MiddleCenter
 			))
 		{
-			gM.HandleCommand(5);
+			gM.HandleCommand((int)InAppCommand.BuyCoins6);
 		}
 		
 		// Draw select coin pack text

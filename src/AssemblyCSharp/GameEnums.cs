@@ -86,7 +86,7 @@ namespace AssemblyCSharp
     }
 
     /// <summary>
-    /// The command numbers GlobalMain.HandleCommand takes; MainMenu sends them as plain numbers.
+    /// The command numbers GlobalMain.HandleCommand takes.
     /// </summary>
     public enum InAppCommand
     {
