@@ -731,7 +731,7 @@ public class BaseGUIFunctions : MonoBehaviour
         return isPush;
     }
 
-    public bool ShowTextButtonZZZMod (string text, GUISkin textFont, Color32 textColor, Color32 pushColor, GUIStyle style, Rect itemRect)
+    public bool ShowTouchTextButton (string text, GUISkin textFont, Color32 textColor, Color32 pushColor, GUIStyle style, Rect itemRect)
     {
         bool isPush = false;
         bool isPressed = false;
@@ -815,12 +815,12 @@ public class BaseGUIFunctions : MonoBehaviour
         // background 300 wide, a button 40 wide and a value of 50 give an offset of 260 / 100 * 50
         // = 130.
         float offsetLeft = (float)((sliderBgRect.width - sliderBtnRect.width) / 100.0 * sliderValue);
-        Rect btnAleg = sliderBgRect;
-        btnAleg.x = CenterLeft + offsetLeft;
-        btnAleg.y = CenterTop - (float) sliderBtnRect.height / 2.0f;
-        btnAleg.width = sliderBtnRect.width;
-        btnAleg.height = sliderBtnRect.height;
-        Rect sliderBtnGuiRect = CalcGuiRect (btnAleg);
+        Rect btnLayoutRect = sliderBgRect;
+        btnLayoutRect.x = CenterLeft + offsetLeft;
+        btnLayoutRect.y = CenterTop - sliderBtnRect.height / 2.0f;
+        btnLayoutRect.width = sliderBtnRect.width;
+        btnLayoutRect.height = sliderBtnRect.height;
+        Rect sliderBtnGuiRect = CalcGuiRect (btnLayoutRect);
 
         if (Input.GetMouseButton (0))
         {

@@ -476,18 +476,18 @@ public class CarControll : MonoBehaviour
 		if (!bPause)
 		{
 			// Sideways tilt scaled by TiltSensitivity * 5 / 100; a dead zone of 0.01 keeps small
-			// tilts from steering. Example: x = 0.2 with sensitivity 50 gives ST = -0.5 and
+			// tilts from steering. Example: x = 0.2 with sensitivity 50 gives tiltSteer = -0.5 and
 			// steerButtons 0.5.
-			float ST = (float)(-mLastAccelerationEvent.x * (gM.TiltSensitivity * 5.0f) / (100));
-			if ((ST < -0.01f) || (ST >0.01f))
+			float tiltSteer = -mLastAccelerationEvent.x * (gM.TiltSensitivity * 5.0f) / 100;
+			if ((tiltSteer < -0.01f) || (tiltSteer >0.01f))
 			{
 				// Setting a steer flag here stops the button re-centring logic from zeroing the
 				// tilt value in the same frame.
-				if (ST>0)
+				if (tiltSteer>0)
 					bSteerLeft = true;
 				else
 					bSteerRight = true;
-				steerButtons = -ST;
+				steerButtons = -tiltSteer;
 			}		
 			else
 				steerButtons = 0;

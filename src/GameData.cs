@@ -9,7 +9,7 @@ public class GameData
 	public float SoundFxValue = 70;
 	public float MusicValue = 80;	
 	public bool bHqTerrain = true;
-	public bool bTiltSensitivity;
+	public bool bUseTiltSteering;
 	public float TiltSensitivity = 50;	
 	public bool bChallengeMode = true;
 	public bool bPlants;
@@ -146,7 +146,7 @@ public class GameData
                 bw.Write((float) SoundFxValue);
                 bw.Write((float) MusicValue);
                 bw.Write((float) TiltSensitivity);
-                bw.Write((bool) bTiltSensitivity);
+                bw.Write((bool) bUseTiltSteering);
 
 				bw.Write((int) PlayerCoins);
 				bw.Write((int) PlayerBoughtTractorNum);
@@ -191,7 +191,7 @@ public class GameData
                     SoundFxValue = br.ReadSingle();
                     MusicValue = br.ReadSingle();                    
                     TiltSensitivity = br.ReadSingle();
-                    bTiltSensitivity = br.ReadBoolean();
+                    bUseTiltSteering = br.ReadBoolean();
 					// Not persisted; always reset on load.
 					bShowNewOptionsMessage = false;
 

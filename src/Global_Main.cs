@@ -152,11 +152,11 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 	{
 		get
 		{
-			return this.mGameData.bTiltSensitivity;
+			return this.mGameData.bUseTiltSteering;
 		}
 		set
 		{
-			this.mGameData.bTiltSensitivity = value;
+			this.mGameData.bUseTiltSteering = value;
 		}
 	}
 	
@@ -433,7 +433,7 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 	
 	private bool IsInitializationFinished = false;
 
-	private GAME_STATE mLastTapJoyCallState = GAME_STATE.NONE;
+	private GAME_STATE mLastBannerState = GAME_STATE.NONE;
 
 	private void SetHQTerrain(bool isHQTerrain)
 	{
@@ -905,7 +905,7 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 	
 	void OnGUIBanner()
 	{
-		if (mLastTapJoyCallState != GameNavigation.CurrentState)
+		if (mLastBannerState != GameNavigation.CurrentState)
 		{
 			if (!mGameData.IsPlayerPayedAtOnce && !mGameData.IsCydiaOS)
 			{
@@ -921,7 +921,7 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 					Logger.DEBUG("GLOBAL_MAIN","Remove and disable Banner");
 					mAdMobAdapter.DisableBanner(GameNavigation.CurrentState.ToString());
 				}
-				mLastTapJoyCallState = GameNavigation.CurrentState;
+				mLastBannerState = GameNavigation.CurrentState;
 			}
 		}
 		

@@ -24,7 +24,7 @@ public class LevelGui : BaseGUIFunctions
     private int mGUISummaryCoinCount = 0;
     public AudioSource coinRingSound;
     private bool IsCollectedCoinIsPlayed = false;
-	private float FuelMutatoAlpha = 0;
+	private float FuelNeedleAngle = 0;
     private float RefuelElapsedTime = 0;
     private float RefuelStartTime = 0;
     private bool FuelButtonOpacityDir = false;
@@ -239,11 +239,11 @@ public class LevelGui : BaseGUIFunctions
 
 		// The toggle shows the current camera mode; a result different from the input means it was
 		// tapped this frame, and the mode flips.
-		bool bT = gM.mCurrentPlayCameraMode == CAMERA_MODE.LEFT;
+		bool bLeftCamera = gM.mCurrentPlayCameraMode == CAMERA_MODE.LEFT;
 		
-		bool B_PUSHED = ShowSimpleTogleButton(bT,MenuSkin.customStyles[7], MenuSkin.customStyles[6],67,220 + offsetY,64,51);
+		bool bLeftCameraChosen = ShowSimpleTogleButton(bLeftCamera,MenuSkin.customStyles[7], MenuSkin.customStyles[6],67,220 + offsetY,64,51);
 
-    	if(bT != B_PUSHED)
+    	if(bLeftCamera != bLeftCameraChosen)
         {
             if(gM.mCurrentPlayCameraMode == CAMERA_MODE.LEFT)
 	            gM.mCurrentPlayCameraMode = CAMERA_MODE.TOP_BACK;
@@ -343,7 +343,7 @@ public class LevelGui : BaseGUIFunctions
 		ShowGUILabel("msg_bg", MenuSkin.customStyles[1], 229, 250, 1.5f);
         
         // Unlimited Fuel Button
-        if(!gM.bUnlimitedFuel && ShowTextButtonZZZMod(MessageManager.GetMessage("BUYFUELUNLIMITED_TEXT"), FontSkin_30, SDColors.COLOR_WHITE, SDColors.COLOR_BLACK, MenuSkin.customStyles[1], new Rect(264, 470, 500, 50)))
+        if(!gM.bUnlimitedFuel && ShowTouchTextButton(MessageManager.GetMessage("BUYFUELUNLIMITED_TEXT"), FontSkin_30, SDColors.COLOR_WHITE, SDColors.COLOR_BLACK, MenuSkin.customStyles[1], new Rect(264, 470, 500, 50)))
 	        gM.HandleCommand((int)InAppCommand.UnlimitedFuel);
 	        
         // Progress
@@ -411,16 +411,16 @@ public class LevelGui : BaseGUIFunctions
                 // Fuel progress calculation
                 if(!gM.bUnlimitedFuel)
                 {
-				    float fuelMinMaxRadius = FuelMutatoAlpha;
+				    float fuelMinMaxRadius = FuelNeedleAngle;
 				    // The gauge needle sweeps 240 degrees; for MaxFuel 100 one unit is 2.4
 				    // degrees, so a full tank gives an angle of -120, half a tank 0, and an empty
 				    // tank 120.
 				    float fuelforOneUnit = 240.0f / carControll.MaxFuel;
-					float newFuelAlpha = 120.0f - (carControll.CurrentFuel * fuelforOneUnit);
-				    if(FuelMutatoAlpha != newFuelAlpha)
+					float newNeedleAngle = 120.0f - (carControll.CurrentFuel * fuelforOneUnit);
+				    if(FuelNeedleAngle != newNeedleAngle)
 				    {
-				        fuelMinMaxRadius = newFuelAlpha - FuelMutatoAlpha;
-				        FuelMutatoAlpha = newFuelAlpha;
+				        fuelMinMaxRadius = newNeedleAngle - FuelNeedleAngle;
+				        FuelNeedleAngle = newNeedleAngle;
 				    }
 				    
 				    // Use fuel, once a frame: OnGUI also runs for the layout and input events
@@ -443,13 +443,13 @@ public class LevelGui : BaseGUIFunctions
 				{
 				    // Unlimited fuel
 				    float fuelforOneUnit = 240.0f / carControll.MaxFuel;
-				    FuelMutatoAlpha = 120.0f - (carControll.MaxFuel * fuelforOneUnit);
+				    FuelNeedleAngle = 120.0f - (carControll.MaxFuel * fuelforOneUnit);
 					carControll.CurrentFuel = carControll.MaxFuel;
 				}
 			    
 				// GUI
 				ShowGUILabel("fuelbar", MenuSkin.customStyles[1], 142, 110 + offsetY);
-				ShowGUIRotateBG(MenuSkin.customStyles[11], 228, 145 + offsetY, -FuelMutatoAlpha);
+				ShowGUIRotateBG(MenuSkin.customStyles[11], 228, 145 + offsetY, -FuelNeedleAngle);
 
 		        // Only the first car with an enabled renderer is the one being driven; the others
 		        // stay untouched.
@@ -568,7 +568,7 @@ public class LevelGui : BaseGUIFunctions
         
         
         //Back to level selector
-        if(ShowTextButtonZZZMod(MessageManager.GetMessage("SELECT_TRACK1_TEXT"), FontSkin_30, SDColors.COLOR_GREEN, SDColors.COLOR_YELLOR, MenuSkin.customStyles[1], new Rect(512 - (int)bgrect.width/2 + 330, 350 - (int)bgrect.height/2 + 375, 350, 50)))
+        if(ShowTouchTextButton(MessageManager.GetMessage("SELECT_TRACK1_TEXT"), FontSkin_30, SDColors.COLOR_GREEN, SDColors.COLOR_YELLOR, MenuSkin.customStyles[1], new Rect(512 - (int)bgrect.width/2 + 330, 350 - (int)bgrect.height/2 + 375, 350, 50)))
         {
 	    	// Show AD
 	    	gM.ShowFullScreenAdMob("select_track_button");
@@ -610,7 +610,7 @@ public class LevelGui : BaseGUIFunctions
         }
         
         //Restart Level
-        if(ShowTextButtonZZZMod(MessageManager.GetMessage("RESTART_TEXT"), FontSkin_30, SDColors.COLOR_GREEN, SDColors.COLOR_YELLOR, MenuSkin.customStyles[1], new Rect(512 - (int)bgrect.width/2,  350 - (int)bgrect.height/2 + 375, 350, 50)))
+        if(ShowTouchTextButton(MessageManager.GetMessage("RESTART_TEXT"), FontSkin_30, SDColors.COLOR_GREEN, SDColors.COLOR_YELLOR, MenuSkin.customStyles[1], new Rect(512 - (int)bgrect.width/2,  350 - (int)bgrect.height/2 + 375, 350, 50)))
         {
 	    	// Show AD
 	    	gM.ShowFullScreenAdMob("restart_button");

@@ -195,22 +195,22 @@ public class MainMenu : BaseGUIFunctions
 	public void setSoundValue()
 	{
 		// Set the value of the music volume
-		GameObject temp = GameObject.Find("MainMusic");
-		if (temp) 
+		GameObject musicObject = GameObject.Find("MainMusic");
+		if (musicObject) 
 		{
 			// Slider values go from 0 to 100, and AudioSource volume goes from 0 to 1, e.g. 50
 			// becomes 0.5.
-			temp.audio.volume = gM.MusicValue / 100; 
+			musicObject.audio.volume = gM.MusicValue / 100; 
 		}
 	}
 	
 	public void setSoundFxValue()
 	{
 		// Set the value of the button sounds
-		GameObject temp = GameObject.Find("ButtonSound");
-		if (temp) 
+		GameObject buttonSoundObject = GameObject.Find("ButtonSound");
+		if (buttonSoundObject) 
 		{ 
-			temp.audio.volume = gM.SoundFxValue / 100;
+			buttonSoundObject.audio.volume = gM.SoundFxValue / 100;
 		}
 	}
 	
