@@ -83,10 +83,10 @@ public class BaseGUIFunctions : MonoBehaviour
             // The factor is the smaller of the width and height ratios, so the whole 1024×768
             // layout always fits. For example, at 1920×1080 the ratios are 1.875 and 1.40625, so
             // the aspect is 1.40625 and the spare width is left empty on both sides.
-            aspect = (float)ScWidth / (float)initW;
+            aspect = (float)ScWidth / initW;
 
-            if ((float)ScHeight / (float)initH < aspect)
-                aspect = (float)ScHeight / (float)initH;
+            if ((float)ScHeight / initH < aspect)
+                aspect = (float)ScHeight / initH;
         }
         if (lastAspect != aspect || lastHeight != ScHeight)
         {

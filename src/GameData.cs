@@ -141,26 +141,25 @@ public class GameData
             // normal-map level data is saved, so reverse-map progress is lost.
             using (BinaryWriter bw = new BinaryWriter(fi.OpenWrite()))
             {            
-                string magic = "SR10";
-                bw.Write(magic);
-                bw.Write((float) SoundFxValue);
-                bw.Write((float) MusicValue);
-                bw.Write((float) TiltSensitivity);
-                bw.Write((bool) bUseTiltSteering);
+                bw.Write("SR10");
+                bw.Write(SoundFxValue);
+                bw.Write(MusicValue);
+                bw.Write(TiltSensitivity);
+                bw.Write(bUseTiltSteering);
 
-				bw.Write((int) PlayerCoins);
-				bw.Write((int) PlayerBoughtTractorNum);
-				bw.Write((long) PlayerBoughtCoins);
-				bw.Write((bool) IsPlayerPayedAtOnce);
-				bw.Write((long) PlayerRewardCoins);
-				bw.Write((bool) IsAllMapUnlocked);
+				bw.Write(PlayerCoins);
+				bw.Write(PlayerBoughtTractorNum);
+				bw.Write(PlayerBoughtCoins);
+				bw.Write(IsPlayerPayedAtOnce);
+				bw.Write(PlayerRewardCoins);
+				bw.Write(IsAllMapUnlocked);
 
-				bw.Write((bool) bPlants);
-				bw.Write((bool) bChallengeMode);
-                bw.Write((bool) bUnlimitedFuel);
+				bw.Write(bPlants);
+				bw.Write(bChallengeMode);
+                bw.Write(bUnlimitedFuel);
 
                 // The count is written first so the loader knows how many records follow.
-                bw.Write((int) MapsLevelData.Count);
+                bw.Write(MapsLevelData.Count);
                 foreach (LevelData data in MapsLevelData)
                     data.WriteDataToFile(bw);
 

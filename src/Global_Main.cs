@@ -753,9 +753,8 @@ public class GlobalMain : BaseGUIFunctions, IABListenerInterface
 		//Save best time if any
 		if (PlayerCurLevelBestTime > CurrentFullLapTime || PlayerCurLevelBestTime <= 0)
 		{
-			long nextBestTime = CurrentFullLapTime;
-			this.mGameData.CurrentLevelData.BestLevelTime = nextBestTime;
-			this.PlayerCurLevelBestTime = nextBestTime;
+			this.mGameData.CurrentLevelData.BestLevelTime = CurrentFullLapTime;
+			this.PlayerCurLevelBestTime = CurrentFullLapTime;
 		}
 		
 		//Set stars and bonus coin-s, user earns

@@ -42,10 +42,10 @@ public class LevelGui : BaseGUIFunctions
     
 	void Start()
 	{
-		gMain =(GameMain) GameObject.Find("Player").GetComponent<GameMain>();
+		gMain = GameObject.Find("Player").GetComponent<GameMain>();
         globalObj = GameObject.Find("GlobalMain");
         if(globalObj)
-        	gM = (GlobalMain) globalObj.GetComponent<GlobalMain>();
+        	gM = globalObj.GetComponent<GlobalMain>();
 
         GameObject coinsRingSoundObj = GameObject.Find("coinsRingSound");
         if(coinsRingSoundObj != null)
@@ -411,7 +411,6 @@ public class LevelGui : BaseGUIFunctions
                 // Fuel progress calculation
                 if(!gM.bUnlimitedFuel)
                 {
-				    float fuelMinMaxRadius = FuelNeedleAngle;
 				    // The gauge needle sweeps 240 degrees; for MaxFuel 100 one unit is 2.4
 				    // degrees, so a full tank gives an angle of -120, half a tank 0, and an empty
 				    // tank 120.
@@ -419,7 +418,6 @@ public class LevelGui : BaseGUIFunctions
 					float newNeedleAngle = 120.0f - (carControll.CurrentFuel * fuelforOneUnit);
 				    if(FuelNeedleAngle != newNeedleAngle)
 				    {
-				        fuelMinMaxRadius = newNeedleAngle - FuelNeedleAngle;
 				        FuelNeedleAngle = newNeedleAngle;
 				    }
 				    

@@ -594,8 +594,7 @@ public class MainMenu : BaseGUIFunctions
 		Rect srRect = GUIDataManager.GetSrGuiItemRect(imageName);
 		Rect targetRect = CalcMapRect((int)srRect.x, (int)srRect.y);
 		
-		float tempalpha = alpha;
-		GUI.color = new Color(1, 1, 1, tempalpha); 
+		GUI.color = new Color(1, 1, 1, alpha); 
 		
 		if (IsUnlockAllPressed)
 		{
@@ -606,7 +605,7 @@ public class MainMenu : BaseGUIFunctions
 		{
 			// Only the centre track, drawn at alpha 1, loads a level; a dimmed neighbour moves the
 			// selection toward it.
-			if (tempalpha >= 0.9f)
+			if (alpha >= 0.9f)
 			{
 				if (!isLocked) 
 				{

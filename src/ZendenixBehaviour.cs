@@ -33,7 +33,7 @@ public class ZendenixBehaviour : MonoBehaviour
 				}
 				else
 				{
-					for(int i=0,_len=this.AssistantObject.transform.childCount;i<_len;i++)
+					for(int i=0;i<this.AssistantObject.transform.childCount;i++)
 					{
 						Transform child = this.AssistantObject.transform.GetChild(i);
 						if(child!=null && child.rigidbody!=null)

@@ -67,8 +67,7 @@ namespace AssemblyCSharp
 			else if(srGUI3.ContainsKey(name))
                 bounds = srGUI3[name];
 
-			Rect retVal = new Rect(bounds.Left, bounds.Top, bounds.Width, bounds.Height);
-			return retVal;
+			return new Rect(bounds.Left, bounds.Top, bounds.Width, bounds.Height);
 		}         
 
 		private static Dictionary<string, GUIBounds> LoadGUIXML(string xmlName)

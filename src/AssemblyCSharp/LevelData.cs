@@ -75,10 +75,10 @@ namespace AssemblyCSharp
         /// </summary>
         public void WriteDataToFile(BinaryWriter bw)
         {
-            bw.Write((long) BestLevelTime);
-            bw.Write((bool) IsLocked);            
-            bw.Write((bool) LevelIsFinished);
-            bw.Write((short) LevelComplettedStars);
+            bw.Write(BestLevelTime);
+            bw.Write(IsLocked);            
+            bw.Write(LevelIsFinished);
+            bw.Write(LevelComplettedStars);
         }  
 
         public void LoadDataFromFile(BinaryReader br)
