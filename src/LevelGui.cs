@@ -415,11 +415,7 @@ public class LevelGui : BaseGUIFunctions
 				    // degrees, so a full tank gives an angle of -120, half a tank 0, and an empty
 				    // tank 120.
 				    float fuelforOneUnit = 240.0f / carControll.MaxFuel;
-					float newNeedleAngle = 120.0f - (carControll.CurrentFuel * fuelforOneUnit);
-				    if(FuelNeedleAngle != newNeedleAngle)
-				    {
-				        FuelNeedleAngle = newNeedleAngle;
-				    }
+					FuelNeedleAngle = 120.0f - (carControll.CurrentFuel * fuelforOneUnit);
 				    
 				    // Use fuel, once a frame: OnGUI also runs for the layout and input events
 				    float fuelToUseForOneSec = 1.2f * Time.deltaTime;
